@@ -8,9 +8,6 @@ public class Country : MonoBehaviour {
     // set with ID number to identify the country
     public int ID;
 
-    // the country's name
-    string name;
-
     // the health of the country, mostly through troops, concerns influece
     public float power;
     float startPower;
