@@ -130,6 +130,8 @@ public static class Host
 	public static void Drag(float x1, float y1, float x2, float y2)
 	{
 		Vector2 from = new Vector2(x1, y1), to = new Vector2(x2, y2);
+		Pointer(from, false);
+		Frame();
 		Touches(TouchPhase.Began, from);
 		Pointer(from, true);
 		Frame();
