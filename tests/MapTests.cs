@@ -253,7 +253,7 @@ public class MapTests
 	{
 		Play.Choose("Feralis");
 		Play.Land("Feralis").people = 0;
-		Play.Month();
+		Host.Wait(0.25f);
 		Assert.True(Play.Shown("GameOver"));
 		Assert.Equal("Rank: 9", Play.Text("Rank"));
 		Assert.False(Play.Shown("BottomPanel"));

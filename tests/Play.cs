@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Loads the example's scenes and reads what the scripts put on the screen.</summary>
 static class Play
 {
-	public static void Load(string scene, int intro = 1)
+	public static void Load(string scene, int intro = 1, System.Action before = null)
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("intro", intro);
@@ -15,6 +15,10 @@ static class Play
 		UnityEngine.Random.InitState(7);
 		Scenes.Register();
 		Engine.LoadScene(scene);
+		if (before != null)
+		{
+			before();
+		}
 		Host.Frame();
 	}
 
