@@ -47,11 +47,29 @@ public static class Host
 		return found;
 	}
 
+	/// <summary>Whether the object lies on the map, above the bottom strip of panels.</summary>
+	static bool OnMap(GameObject target)
+	{
+		for (Transform t = target.transform; t != null; t = t.parent)
+		{
+			if (t.name == "Map")
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>A press on the map is also the pointer going down there, as a tap would be.</summary>
 	public static void Press(string name)
 	{
 		GameObject target = Named(name);
 		if (target != null)
 		{
+			if (OnMap(target))
+			{
+				Pointer(new Vector2(Screen.width / 2f, Screen.height / 2f), true);
+			}
 			foreach (Component c in target.GetComponents<Component>())
 			{
 				Engine.CallMessage(c, "OnMouseDown");
@@ -68,6 +86,7 @@ public static class Host
 	public static void Release(string name)
 	{
 		GameObject target = Named(name);
+		Input.mouseButton = false;
 		if (target != null)
 		{
 			foreach (Component c in target.GetComponents<Component>())
@@ -231,9 +250,17 @@ public static class Host
 				{
 					line.Append(" value " + slider.value);
 				}
+				if (c is Renderer renderer)
+				{
+					line.Append(" layer " + renderer.sortingLayerName);
+				}
 				if (c is LineRenderer war)
 				{
 					line.Append(" line " + war.positions[0] + " to " + war.positions[1] + " " + ColourName(war.startColor));
+				}
+				if (c is RectTransform rect && (rect.sizeDelta.x != 0 || rect.anchoredPosition.x != 0))
+				{
+					line.Append(" size " + rect.sizeDelta + " at " + rect.anchoredPosition);
 				}
 				if (c is Animation animation)
 				{

@@ -329,9 +329,9 @@ public class MapTests
 		Assert.Equal(-201.25f, camera.position.x, 3);
 		Host.Release("RelationsWindow");
 		Application.isEditor = true;
-		Host.Drag(400, 300, 500, 300);
+		Host.Drag(400, 300, 800, 300);
 		Application.isEditor = false;
-		Assert.Equal(-230, camera.position.x, 3);
+		Assert.Equal(-250, camera.position.x);
 	}
 
 	[Fact]
