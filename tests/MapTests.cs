@@ -150,18 +150,14 @@ public class MapTests
 		Assert.InRange(people - Play.Land("Dravonia").people, 1300000, 6500000);
 		Assert.Contains("Caldera launched a Nuclear Attack on Dravonia.", Play.Text("ScrollerText"));
 
-		Host.Click("Politics menu");
-		Host.Click("Option6");
-		Host.Click("Estmark");
+		Play.Against(6, "Estmark");
 		Assert.Contains(Play.Land("Caldera"), Play.Land("Estmark").attackingCountries);
 		Host.Click("Politics menu");
 		Host.Click("Option11");
 		float aggro = Play.Land("Isarna").aggro;
 		Host.Click("Isarna");
 		Assert.Equal(Mathf.Min(aggro + 5, 20), Play.Land("Isarna").aggro);
-		Host.Click("Politics menu");
-		Host.Click("Option12");
-		Host.Click("Hestia");
+		Play.Against(12, "Hestia");
 		Assert.Contains("Caldera claims that Hestia is developing weapons of mass-destruction.", Play.Text("ScrollerText"));
 		Host.Click("Politics menu");
 		Host.Click("Option13");
@@ -186,9 +182,7 @@ public class MapTests
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		wars.politicCosts[5] = 1;
-		Host.Click("Politics menu");
-		Host.Click("Option5");
-		Host.Click("Feralis");
+		Play.Against(5, "Feralis");
 		wars.Diplomacy(Play.Land("Aurelia"));
 		wars.Diplomacy(Play.Land("Aurelia"));
 		wars.Diplomacy(Play.Land("Galvania"));
@@ -366,17 +360,13 @@ public class MapTests
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		wars.politicCosts[5] = 1;
-		Host.Click("Politics menu");
-		Host.Click("Option5");
-		Host.Click("Dravonia");
+		Play.Against(5, "Dravonia");
 		Host.Frame();
 		Assert.Equal("Nuke", GameObject.Find("Nuke").GetComponent<Renderer>().sortingLayerName);
 		Host.Wait(3);
 		Assert.False(Play.Shown("Nuke"));
 
-		Host.Click("Politics menu");
-		Host.Click("Option6");
-		Host.Click("Estmark");
+		Play.Against(6, "Estmark");
 		Host.Frame();
 		LineRenderer line = GameObject.Find("Line").GetComponent<LineRenderer>();
 		Assert.Equal("Nuke", line.sortingLayerName);

@@ -33,6 +33,14 @@ static class Play
 		return Wars;
 	}
 
+	/// <summary>Opens the politics panel, picks a politic against a country and clicks the country.</summary>
+	public static void Against(int option, string target)
+	{
+		Host.Click("Politics menu");
+		Host.Click("Option" + option);
+		Host.Click(target);
+	}
+
 	public static CheckWars Wars
 	{
 		get { return GameObject.Find("Countries").GetComponent<CheckWars>(); }

@@ -29,9 +29,7 @@ public class RuleTests
 		wars.Diplomacy(friend);
 		wars.politicCosts[6] = 1;
 		wars.politicCosts[15] = 1;
-		Host.Click("Politics menu");
-		Host.Click("Option6");
-		Host.Click("Hestia");
+		Play.Against(6, "Hestia");
 		Assert.Contains(own, Play.Land("Hestia").attackingCountries);
 		Host.Click("Politics menu");
 		Host.Click("Option15");
@@ -63,9 +61,7 @@ public class RuleTests
 		Host.Click("Select");
 		Host.Wait(0.55f);
 		Play.Wars.politicCosts[6] = 1;
-		Host.Click("Politics menu");
-		Host.Click("Option6");
-		Host.Click("Dravonia");
+		Play.Against(6, "Dravonia");
 		Country attacker = Play.Land("Caldera"), defender = Play.Land("Dravonia");
 		Play.Month();
 		Host.Wait(0.12f);

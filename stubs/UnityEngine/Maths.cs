@@ -80,7 +80,7 @@ namespace UnityEngine
 		public static Color red { get { return new Color(1, 0, 0); } }
 		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color white { get { return new Color(1, 1, 1); } }
-		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
+		public static Color yellow { get { return new Color(1, 1, 0); } }
 
 		public override string ToString()
 		{
