@@ -302,7 +302,7 @@ public static class Host
 			case "click": Click(rest); break;
 			case "press": Press(rest); break;
 			case "release": Release(rest); break;
-			case "slide": Slide(line.Substring(6, line.LastIndexOf(' ') - 6), n[n.Length - 1]); break;
+			case "slide" when n.Length >= 2: Slide(line.Substring(6, line.LastIndexOf(' ') - 6), n[n.Length - 1]); break;
 			case "tap" when n.Length == 2: Tap(n[0], n[1]); break;
 			case "drag" when n.Length == 4: Drag(n[0], n[1], n[2], n[3]); break;
 			case "pinch" when n.Length == 2: Pinch(n[0], n[1]); break;
