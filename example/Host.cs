@@ -146,36 +146,33 @@ public static class Host
 		Input.mousePosition = new Vector3(at.x, at.y, 0);
 	}
 
+	/// <summary>One frame of a single finger, which is also the mouse, in the given phase.</summary>
+	static void Finger(TouchPhase phase, Vector2 at)
+	{
+		Touches(phase, at);
+		Pointer(at, phase != TouchPhase.Ended);
+		Frame();
+	}
+
 	public static void Drag(float x1, float y1, float x2, float y2)
 	{
 		Vector2 from = new Vector2(x1, y1), to = new Vector2(x2, y2);
 		Pointer(from, false);
 		Frame();
-		Touches(TouchPhase.Began, from);
-		Pointer(from, true);
-		Frame();
+		Finger(TouchPhase.Began, from);
 		for (int i = 1; i <= 10; i++)
 		{
-			Vector2 at = from + (to - from) * (i / 10f);
-			Touches(TouchPhase.Moved, at);
-			Pointer(at, true);
-			Frame();
+			Finger(TouchPhase.Moved, from + (to - from) * (i / 10f));
 		}
-		Touches(TouchPhase.Ended, to);
-		Pointer(to, false);
-		Frame();
+		Finger(TouchPhase.Ended, to);
 		Input.touches = new Touch[0];
 	}
 
 	public static void Tap(float x, float y)
 	{
 		Vector2 at = new Vector2(x, y);
-		Touches(TouchPhase.Began, at);
-		Pointer(at, true);
-		Frame();
-		Touches(TouchPhase.Ended, at);
-		Pointer(at, false);
-		Frame();
+		Finger(TouchPhase.Began, at);
+		Finger(TouchPhase.Ended, at);
 		Input.touches = new Touch[0];
 	}
 
