@@ -290,26 +290,28 @@ public static class Host
 		string[] words = line.Split(' ');
 		string rest = line.Substring(words[0].Length).Trim();
 		float[] n = new float[words.Length - 1];
+		bool numbers = true, last = true;
 		for (int i = 1; i < words.Length; i++)
 		{
-			float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i - 1]);
+			last = float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i - 1]);
+			numbers &= last;
 		}
 		switch (words[0])
 		{
 			case "click": Click(rest); break;
 			case "press": Press(rest); break;
 			case "release": Release(rest); break;
-			case "slide" when n.Length >= 2: Slide(line.Substring(6, line.LastIndexOf(' ') - 6), n[n.Length - 1]); break;
-			case "tap" when n.Length == 2: Tap(n[0], n[1]); break;
-			case "drag" when n.Length == 4: Drag(n[0], n[1], n[2], n[3]); break;
-			case "pinch" when n.Length == 2: Pinch(n[0], n[1]); break;
-			case "scroll" when n.Length == 1: Scroll(n[0]); break;
-			case "screen" when n.Length == 2:
+			case "slide" when n.Length >= 2 && last: Slide(line.Substring(6, line.LastIndexOf(' ') - 6), n[n.Length - 1]); break;
+			case "tap" when n.Length == 2 && numbers: Tap(n[0], n[1]); break;
+			case "drag" when n.Length == 4 && numbers: Drag(n[0], n[1], n[2], n[3]); break;
+			case "pinch" when n.Length == 2 && numbers: Pinch(n[0], n[1]); break;
+			case "scroll" when n.Length == 1 && numbers: Scroll(n[0]); break;
+			case "screen" when n.Length == 2 && numbers:
 				Screen.width = (int)n[0];
 				Screen.height = (int)n[1];
 				Frame();
 				break;
-			case "wait" when n.Length == 1: Wait(n[0]); break;
+			case "wait" when n.Length == 1 && numbers: Wait(n[0]); break;
 			case "show":
 				Frame();
 				Console.Write(Show(rest.Length > 0 ? rest : null));
