@@ -654,6 +654,7 @@ public class CheckWars : MonoBehaviour {
 	/// of precedence is cooldown, then weak force, then neutral, then cost.
 	/// </summary>
 	void UpdatePoliticOptions(){
+		politics = Mathf.RoundToInt(precisePolitics);
 		if (politicsPanel.activeSelf){
 			for (int i = 0; i < politicCosts.Length; i++){
 				costTexts[i].text = "Cost: " + politicCosts[i];
@@ -858,7 +859,6 @@ public class CheckWars : MonoBehaviour {
 				break;
 			}
 		}
-		politics = Mathf.RoundToInt(precisePolitics);
 		UpdatePoliticOptions();
 	}
 

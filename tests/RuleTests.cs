@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class RuleTests
@@ -118,6 +119,19 @@ public class RuleTests
 		Assert.Equal("Cost: 100", Play.Text("Cost3"));
 		Assert.Equal("Cost: 100", Play.Text("Cost14"));
 		Assert.Equal(200, wars.politicCosts[15]);
+	}
+
+	[Fact]
+	public void PoliticsPanelJudgesCostsByTheInfluenceLeftAfterATargetedCharge()
+	{
+		Play.Choose("Caldera");
+		Host.Slide("GameSpeed", 2);
+		Play.Month();
+		Play.Against(6, "Dravonia");
+		Host.Click("Politics menu");
+		Assert.False(GameObject.Find("Option15").GetComponent<Button>().interactable);
+		Assert.False(GameObject.Find("Option4").GetComponent<Button>().interactable);
+		Assert.True(GameObject.Find("Option0").GetComponent<Button>().interactable);
 	}
 
 	[Fact]
