@@ -186,6 +186,7 @@ public class CheckWars : MonoBehaviour {
 	}
 
 	void ResetStuff(){
+		politicsPanel.SetActive(false);
 		bottomPanel.SetActive(false);
 		infPanel.SetActive(false);
 		foreach (AttackLine line in attackLines){
@@ -205,12 +206,14 @@ public class CheckWars : MonoBehaviour {
 		selectButton.SetActive(true);
 		cancelButton.SetActive(true);
 		difficultyPanel.SetActive(true);
+		infPanel.SetActive(true);
 		scrollTextObj.GetComponent<ScrollText>().ClearText();
-		// Restart re-runs Start to rebuild every matrix and cost.
+		// Restart stops the last game's month loop and re-runs Start to rebuild every matrix and
+		// cost.
+		StopAllCoroutines();
 		Start();
 	}
 	void WorldPeace(){
-		politicsPanel.SetActive(false);
 		// Score example: MEDIUM gives 500. If 80% of the starting people survive, that adds 400.
 		// Three other surviving countries subtract 60, for a total of 840. The floor is 50.
 		switch (theWorld[playerID].difficulty){

@@ -88,6 +88,8 @@ public class Country : MonoBehaviour {
 	void Start () {
         powerPolitics = 0;
         birthBonus = 0;
+        happinessBonus = 0;
+        neutrality = 0;
         politicModifier = 1;
         defenseBudget = 0.0f;
         isPlayerCountry = false;
@@ -161,8 +163,10 @@ public class Country : MonoBehaviour {
 
     public void RestartCountry()
     {
-        // Rereads the whole balancing row and resets runtime state; it does not stop a running
-        // simulation coroutine.
+        // Stops the running simulation coroutine and closes the info panel it may be showing, then
+        // rereads the whole balancing row and resets runtime state.
+        StopAllCoroutines();
+        infoDisplay.SetActive(false);
         Start();
     }
 

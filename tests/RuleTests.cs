@@ -135,6 +135,37 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void RestartAfterADefeatClosesItsPanelsShowsInfluenceAndRunsEachCountryOncePerMonth()
+	{
+		CheckWars wars = Play.Choose("Feralis");
+		wars.politicCosts[15] = 1;
+		Host.Click("Politics menu");
+		Host.Click("Option15");
+		Host.Click("Option10");
+		Play.Land("Feralis").people = 0;
+		Host.Slide("GameSpeed", 2);
+		Host.Wait(0.25f);
+		Host.Click("Caldera");
+		Assert.True(Play.Shown("CountryInfo"));
+		Host.Click("Restart");
+		Assert.False(Play.Shown("Politics"));
+		Assert.False(Play.Shown("CountryInfo"));
+		Assert.True(Play.Shown("Influence"));
+
+		Host.Click("Feralis");
+		Host.Click("Select");
+		Assert.True(Play.Land("Feralis").isPlayerCountry);
+		Host.Click("Politics menu");
+		Assert.Equal("Cost: 200", Play.Text("Cost15"));
+		Assert.Equal("Cost: 100", Play.Text("Cost10"));
+		Country other = Play.Land("Aurelia");
+		other.birthBonus = 1000;
+		Host.Wait(6.2f);
+		Assert.Equal(998, other.birthBonus);
+		Assert.StartsWith("Date: 03/01/", Play.Text("Year"));
+	}
+
+	[Fact]
 	public void PeaceScoreHasAFloorOf50AndXpBelowTheThresholdIsKept()
 	{
 		Play.Choose("Aurelia");

@@ -234,6 +234,12 @@ namespace UnityEngine
 			Engine.Run(new Engine.Routine { owner = this, steps = routine });
 		}
 
+		/// <summary>Stops the coroutines that this behaviour started.</summary>
+		public void StopAllCoroutines()
+		{
+			Engine.routines.RemoveAll(r => r.owner == this);
+		}
+
 		/// <summary>Calls the method by name, private ones too, once the delay has passed.</summary>
 		public void Invoke(string methodName, float time)
 		{
