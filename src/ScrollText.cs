@@ -23,6 +23,10 @@ public class ScrollText : MonoBehaviour {
 
     public void ClearText()
     {
+        // Stops the running scroll and resets what the next one reads, as the scroll's end does.
+        StopAllCoroutines();
+        countSpaces = 0;
+        scrollText.text = string.Empty;
         Start();
     }
 
@@ -33,10 +37,10 @@ public class ScrollText : MonoBehaviour {
 
     public void AttachText(string attach)
     {
-        // Past 350 characters the running text is dropped before new text is added.
+        // Past 350 characters the running text is cleared before new text is added.
         if (content.Length > 350)
         {
-            content = string.Empty;
+            ClearText();
         }
         if (content != string.Empty)
         {

@@ -207,18 +207,30 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void TickerAppendsNewsAndStartsAgainPast350Characters()
+	public void TickerAppendsNewsAndPast350CharactersOrAfterClearTextStartsTheNextMessageAt705()
 	{
 		Play.Load("WorldMap");
 		ScrollText ticker = GameObject.Find("ScrollerText").GetComponent<ScrollText>();
+		RectTransform at = (RectTransform)ticker.transform;
 		ticker.AttachText("A");
 		ticker.AttachText("B");
 		Host.Frame();
 		Assert.StartsWith("*** A ***  *** B *** ", Play.Text("ScrollerText"));
 		ticker.AttachText(new string('x', 360));
+		Host.Wait(5);
 		ticker.AttachText("C");
-		Host.Frame();
+		Assert.Equal(705 - ticker.speed, at.anchoredPosition.x);
+		Host.Wait(1);
 		Assert.StartsWith("*** C *** ", Play.Text("ScrollerText"));
+
+		ticker.ClearText();
+		Host.Frame();
+		Assert.Equal("", Play.Text("ScrollerText"));
+		Assert.Equal(705, at.anchoredPosition.x);
+		ticker.AttachText("D");
+		Assert.Equal(705 - ticker.speed, at.anchoredPosition.x);
+		Host.Wait(4);
+		Assert.StartsWith("*** D *** ", Play.Text("ScrollerText"));
 	}
 
 	[Fact]
