@@ -722,7 +722,7 @@ public class CheckWars : MonoBehaviour {
 	public void ActivatePolitic(int which){
 		// Targeted options (5, 6, 7, 11, 12, 13) only set targetAction 1 to 6 and open target
 		// selection. Their cost is charged later by the matching handler.
-		if (politics >= -1 * politicCosts[which]){
+		if (politics >= politicCosts[which]){
 			switch (which){
 			case 0:
 				precisePolitics -= politicCosts[which];
@@ -922,11 +922,11 @@ public class CheckWars : MonoBehaviour {
 		}
 		relations[defender.ID, attacker.ID] = relations[attacker.ID, defender.ID];
 		for (int i = 0; i < theWorld.Length; i++){
-			if (relations[defender.ID, i] > -0.25f && distanceMatrix[defender.ID, i] < 180 && theWorld[i].power > 20 
-				&& theWorld[i].attackingCountries.Contains(defender)==false){
+			if (i != defender.ID && relations[defender.ID, i] > -0.25f && distanceMatrix[defender.ID, i] < 180 && theWorld[i].power > 20 
+				&& theWorld[i].attackedCountries.Contains(defender)==false){
 				// The chance of support grows with relations. For example, relations 0 give about
-				// 1.7%, and relations 3 give about 21.7%. Only nearby countries with more than 20
-				// power that are not attacking the defender are eligible.
+				// 1.7%, and relations 3 give about 21.7%. Only other nearby countries with more than
+				// 20 power that are not attacking the defender are eligible.
 				float randNum = (relations[defender.ID, i] / 15f) + 0.017f;
 				if (UnityEngine.Random.Range(0f, 1f) < randNum){
 					defender.supportCountries.Add(theWorld[i]);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 
 public class Country : MonoBehaviour {
@@ -113,26 +114,27 @@ public class Country : MonoBehaviour {
         supportCountries = new List<Country>();
 
         CSVReader temp = new CSVReader();
-        // Balancing table is indexed [column, ID+1]; row 0 holds headers, so ID 0 reads row 1.
+        // Balancing table is indexed [column, ID+1]; row 0 holds headers, so ID 0 reads row 1. Its
+        // decimals use a point whatever the system's culture.
         csvGrid = temp.SplitCsvGrid(balancing.text);        
 
         name = csvGrid[0, ID+1];
-        startPower = float.Parse(csvGrid[1, ID+1]);
+        startPower = float.Parse(csvGrid[1, ID+1], CultureInfo.InvariantCulture);
         power = startPower;
-        powerTrend = float.Parse(csvGrid[2, ID+1]);
+        powerTrend = float.Parse(csvGrid[2, ID+1], CultureInfo.InvariantCulture);
         powerTarget = startPower;
-        startStability = float.Parse(csvGrid[3, ID+1]);
+        startStability = float.Parse(csvGrid[3, ID+1], CultureInfo.InvariantCulture);
         stability = startStability;
-        stabilityTrend = float.Parse(csvGrid[4, ID+1]);
-        startWealth = float.Parse(csvGrid[5, ID + 1]);
+        stabilityTrend = float.Parse(csvGrid[4, ID+1], CultureInfo.InvariantCulture);
+        startWealth = float.Parse(csvGrid[5, ID + 1], CultureInfo.InvariantCulture);
         wealth = startWealth;
-        wealthTrend = float.Parse(csvGrid[6, ID + 1]);
-        startAggro = float.Parse(csvGrid[7, ID + 1]);
+        wealthTrend = float.Parse(csvGrid[6, ID + 1], CultureInfo.InvariantCulture);
+        startAggro = float.Parse(csvGrid[7, ID + 1], CultureInfo.InvariantCulture);
         aggro = startAggro;
-        aggroTrend = float.Parse(csvGrid[8, ID + 1]);
-        startHappiness = float.Parse(csvGrid[9, ID + 1]);
-        happinessTrend = float.Parse(csvGrid[10, ID + 1]);
-        startDist = float.Parse(csvGrid[11, ID + 1]);
+        aggroTrend = float.Parse(csvGrid[8, ID + 1], CultureInfo.InvariantCulture);
+        startHappiness = float.Parse(csvGrid[9, ID + 1], CultureInfo.InvariantCulture);
+        happinessTrend = float.Parse(csvGrid[10, ID + 1], CultureInfo.InvariantCulture);
+        startDist = float.Parse(csvGrid[11, ID + 1], CultureInfo.InvariantCulture);
         wealthdist = startDist;
         // Population column is parsed as int, so a table value above int range throws before the
         // skill bonus is added.
@@ -141,17 +143,18 @@ public class Country : MonoBehaviour {
         // Initial birth rate is within plus or minus 0.001% of population, e.g. 50,000,000 people
         // gives -500 to 500.
         birthRate = Mathf.RoundToInt(people * Random.Range(-0.00001f, 0.00001f));
-        startInfr = float.Parse(csvGrid[15, ID + 1]);
-        infraTrend = float.Parse(csvGrid[16, ID + 1]);
-        terrainDef = float.Parse(csvGrid[17, ID + 1]);
+        startInfr = float.Parse(csvGrid[15, ID + 1], CultureInfo.InvariantCulture);
+        infraTrend = float.Parse(csvGrid[16, ID + 1], CultureInfo.InvariantCulture);
+        terrainDef = float.Parse(csvGrid[17, ID + 1], CultureInfo.InvariantCulture);
         difficulty = csvGrid[18, ID + 1];
-        politicModifier = float.Parse(csvGrid[19, ID + 1]);
+        politicModifier = float.Parse(csvGrid[19, ID + 1], CultureInfo.InvariantCulture);
         infrastruct = startInfr;
         targetInfr = startInfr;
         terror = 0;
 
-        // Subscribed every time Start runs, including through RestartCountry, while OnDestroy
-        // removes one handler only.
+        // Start also runs through RestartCountry, so the handler is removed before it is added again
+        // and OnDestroy's removal leaves none behind.
+        CheckWars.SelectedEvent -= this.PlayerCountry;
         CheckWars.SelectedEvent += this.PlayerCountry;
     }
 

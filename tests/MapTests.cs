@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -45,6 +46,19 @@ public class MapTests
 		Host.Click("Caldera");
 		Host.Click("Cancel");
 		Assert.False(Play.Shown("CountryInfo"));
+
+		// A system whose decimals use a comma reads the table's points as decimals too.
+		CultureInfo system = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		Play.Load("WorldMap");
+		CultureInfo.CurrentCulture = system;
+		Host.Click("Begin");
+		Host.Click("Caldera");
+		Assert.Contains("Wealth Distribution: 0.40\n", Play.Text("Stats"));
+		Assert.Contains("Aggro: 4.50\nTerror: 0.00\nTerrain Advantage: 1.20", Play.Text("Stats"));
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ static class Play
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("intro", intro);
 		CheckWars.SelectedEvent = null;
-		UnityEngine.Random.InitState(7);
+		UnityEngine.Random.InitState(4);
 		Scenes.Register();
 		Engine.LoadScene(scene);
 		if (before != null)
