@@ -11,7 +11,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J7_BeginShowsTheSelectTitleAndColoursCountriesByDifficulty()
+	public void BeginShowsTheSelectTitleAndColoursCountriesByDifficulty()
 	{
 		Play.Load("WorldMap");
 		Host.Click("Begin");
@@ -25,7 +25,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J8_InspectShowsTheTableValuesAndATapAboveTheStripCloseOrCancelHidesThem()
+	public void InspectShowsTheTableValuesAndATapAboveTheStripCloseOrCancelHidesThem()
 	{
 		Play.Load("WorldMap");
 		Host.Click("Begin");
@@ -62,7 +62,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J9_SelectMakesThePlayersCountryAndStartsTheSimulation()
+	public void SelectMakesThePlayersCountryAndStartsTheSimulation()
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		Assert.True(Play.Land("Caldera").isPlayerCountry);
@@ -75,7 +75,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J10_EachMonthAdvancesTheDatePopulationsAndInfluence()
+	public void EachMonthAdvancesTheDatePopulationsAndInfluence()
 	{
 		Play.Choose("Caldera");
 		Assert.Equal("202", Play.Text("InfluencePoints"));
@@ -90,7 +90,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J11_PoliticsPanelShowsCostsAndDisablesWhatIsTooDearOrCoolingDown()
+	public void PoliticsPanelShowsCostsAndDisablesWhatIsTooDearOrCoolingDown()
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		Host.Click("Politics menu");
@@ -122,7 +122,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J12_PoliticsOnTheOwnCountrySpendInfluenceAndChangeIt()
+	public void PoliticsOnTheOwnCountrySpendInfluenceAndChangeIt()
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		Country own = Play.Land("Caldera");
@@ -148,7 +148,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J13_PoliticsAgainstACountryWaitForATargetAndHitIt()
+	public void PoliticsAgainstACountryWaitForATargetAndHitIt()
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		for (int i = 0; i < 16; i++)
@@ -192,7 +192,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J14_RelationsPanelListsEveryCountryByNameColouredAndStopsPanning()
+	public void RelationsPanelListsEveryCountryByNameColouredAndStopsPanning()
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		wars.politicCosts[5] = 1;
@@ -224,7 +224,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J15_MyCountryOpensThePlayersCountry()
+	public void MyCountryOpensThePlayersCountry()
 	{
 		Play.Choose("Caldera");
 		Host.Click("My country");
@@ -234,7 +234,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J16_WorldPeaceScoresLevelsUpAndGivesASkillPoint()
+	public void WorldPeaceScoresLevelsUpAndGivesASkillPoint()
 	{
 		Play.Choose("Caldera");
 		foreach (Country land in GameObject.Find("Countries").GetComponentsInChildren<Country>())
@@ -257,7 +257,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J17_DefeatShowsTheRankAndRestartBeginsAnotherGame()
+	public void DefeatShowsTheRankAndRestartBeginsAnotherGame()
 	{
 		Play.Choose("Feralis");
 		Play.Land("Feralis").people = 0;
@@ -279,7 +279,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J18_GameSpeedSliderSetsTheMonthAndTickerSpeed()
+	public void GameSpeedSliderSetsTheMonthAndTickerSpeed()
 	{
 		Play.Load("WorldMap");
 		Host.Slide("GameSpeed", -2);
@@ -293,7 +293,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J19_NewsTickerScrollsTheMessagesAndClearsAtTheEnd()
+	public void NewsTickerScrollsTheMessagesAndClearsAtTheEnd()
 	{
 		Play.Choose("Caldera");
 		Host.Click("Politics menu");
@@ -309,7 +309,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J20_CameraZoomsWithinLimitsAndPansByTouchWithinLimits()
+	public void CameraZoomsWithinLimitsAndPansByTouchWithinLimits()
 	{
 		Play.Load("WorldMap");
 		Transform camera = GameObject.Find("Main Camera").transform;
@@ -343,7 +343,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J21_PinchZoomsTheFieldOfViewWithinItsLimits()
+	public void PinchZoomsTheFieldOfViewWithinItsLimits()
 	{
 		Play.Load("WorldMap");
 		Camera camera = GameObject.Find("Main Camera").GetComponent<Camera>();
@@ -357,7 +357,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J22_TheMapFitsTheWindowShape()
+	public void TheMapFitsTheWindowShape()
 	{
 		Play.Load("WorldMap");
 		RectTransform map = (RectTransform)GameObject.Find("Map").transform;
@@ -370,7 +370,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J23_EffectsAreSortedAndRemovedAfterTheirDelayAndWarsDrawLines()
+	public void EffectsAreSortedAndRemovedAfterTheirDelayAndWarsDrawLines()
 	{
 		CheckWars wars = Play.Choose("Caldera");
 		wars.politicCosts[5] = 1;
@@ -396,7 +396,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J24_PressingTheMapHoldsThePointerFlag()
+	public void PressingTheMapHoldsThePointerFlag()
 	{
 		Play.Load("WorldMap");
 		CheckMouseDown flag = GameObject.Find("Map").GetComponent<CheckMouseDown>();

@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void J1_FirstStartGoesToTheMapLaterStartsShowTheMenu()
+	public void FirstStartGoesToTheMapLaterStartsShowTheMenu()
 	{
 		Play.Load("MainMenu", intro: 0);
 		Host.Frame();
@@ -20,7 +20,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_PlayLoadsTheMap()
+	public void PlayLoadsTheMap()
 	{
 		Play.Load("MainMenu");
 		Host.Click("Play");
@@ -28,7 +28,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_ExitAsksYesReloadsTheMenuNoClosesTheQuestion()
+	public void ExitAsksYesReloadsTheMenuNoClosesTheQuestion()
 	{
 		Play.Load("MainMenu");
 		Host.Click("Exit");
@@ -45,7 +45,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_LodgeOpensWithZoomFadesAndLevelAndClosesAfterOneSecond()
+	public void LodgeOpensWithZoomFadesAndLevelAndClosesAfterOneSecond()
 	{
 		Play.Load("MainMenu");
 		PlayerPrefs.SetInt("Level", 2);
@@ -70,7 +70,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_SkillTreeShowsRanksAndSpendsAPointOnIntroduce()
+	public void SkillTreeShowsRanksAndSpendsAPointOnIntroduce()
 	{
 		Play.Load("MainMenu");
 		PlayerPrefs.SetInt("points", 1);
@@ -124,7 +124,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_FullscreenTogglesOnAndOff()
+	public void FullscreenTogglesOnAndOff()
 	{
 		Play.Load("MainMenu");
 		bool before = Screen.fullScreen;
