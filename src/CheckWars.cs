@@ -240,26 +240,25 @@ public class CheckWars : MonoBehaviour {
 			break;
 		}
 		int diffSc = playerScore;
-		int peopleSc = 0;
-		peopleSc = Mathf.RoundToInt(100 * theWorld[playerID].people / theWorld[playerID].startPeople);
+		int peopleSc = Mathf.RoundToInt(100 * theWorld[playerID].people / theWorld[playerID].startPeople);
 		peopleSc = Mathf.Min(peopleSc, 100);
-		playerScore += Mathf.RoundToInt(5 * peopleSc);
+		playerScore += 5 * peopleSc;
 		int fromPeople = playerScore - diffSc;
-		int countriesDestroyed = 0;
+		int competitors = 0;
 		for (int i = 0; i < theWorld.Length; i++){
 			if (theWorld[i].people > 0 && i != playerID){
 				playerScore -= 20;
-				countriesDestroyed++;
+				competitors++;
 			}
 		}
 		if (playerScore < 50){
 			playerScore = 50;
 		}
-		// fromRels is the survivor penalty together with any lift from the 50 floor, so the three
-		// parts add up to playerScore.
-		int fromRels = playerScore - fromPeople - diffSc;
+		// fromCompetitors is the survivor penalty together with any lift from the 50 floor, so the
+		// three parts add up to playerScore.
+		int fromCompetitors = playerScore - fromPeople - diffSc;
 		peaceImg.SetActive(true);
-		peaceImg.GetComponent<PeacePanel>().ShowResults(theWorld[playerID].difficulty, diffSc, peopleSc, fromPeople, countriesDestroyed, fromRels, playerScore);
+		peaceImg.GetComponent<PeacePanel>().ShowResults(theWorld[playerID].difficulty, diffSc, peopleSc, fromPeople, competitors, fromCompetitors, playerScore);
 		ResetStuff();
 	}
 
@@ -380,8 +379,8 @@ public class CheckWars : MonoBehaviour {
 						   theWorld[i].attackingCountries.Contains(theWorld[c])==false){
 							// The integer result compares exactly with 5, which gives a 1% chance
 							// per pair per month of a small random drift in relations.
-							float celerity = UnityEngine.Random.Range(0, 100);
-							if (celerity == 5){
+							int roll = UnityEngine.Random.Range(0, 100);
+							if (roll == 5){
 								relations[i, c] += UnityEngine.Random.Range(-0.01f, 0.015f);
 							}
 						}
@@ -402,8 +401,8 @@ public class CheckWars : MonoBehaviour {
 						if (relations[i, c] < -1.5f && theWorld[i].people > 0 && 
 						    theWorld[i].power < 5 && theWorld[i].aggro > 5 && theWorld[c].wealth > 50){
 							// terrorism
-							int celerity = UnityEngine.Random.Range(0, 5050);
-							if (celerity == 5){
+							int roll = UnityEngine.Random.Range(0, 5050);
+							if (roll == 5){
 								theWorld[c].terror += 5;
 								if (theWorld[c].terror > 100){
 									theWorld[c].terror = 100;
@@ -436,16 +435,16 @@ public class CheckWars : MonoBehaviour {
 						if (theWorld[i].power >= 100 && theWorld[i].aggro >= 10 && relations[i, c] < -1 && theWorld[c].people > 0){
 							// A 1/30000 chance per eligible pair per month. An AI nuke passes the
 							// attacker explicitly, so NukeCountry skips the player-only branch.
-							int celerity = UnityEngine.Random.Range(0, 30000);
-							if (celerity == 5){
+							int roll = UnityEngine.Random.Range(0, 30000);
+							if (roll == 5){
 								NukeCountry(theWorld[c], theWorld[i]);
 							}
 						}
 						if (theWorld[i].wealth > 150 && theWorld[c].people > 0 && theWorld[c].wealth < 5 && theWorld[c].infrastruct < 8 && relations[i, c] > -1.5f){
 							// A 1/18000 chance of aid. Both directions of relations rise by 2,
 							// capped at 3, which is the peace-treaty threshold.
-							int celerity = UnityEngine.Random.Range(0, 18000);
-							if (celerity == 5){
+							int roll = UnityEngine.Random.Range(0, 18000);
+							if (roll == 5){
 								scrollTextObj.GetComponent<ScrollText>().AttachText(theWorld[i].name + " send humanitary support to " + theWorld[c].name + ".");
 								GameObject supplyAni = Instantiate(supplyPrefab);
 								supplyAni.transform.position = new Vector3(theWorld[c].transform.position.x, theWorld[c].transform.position.y, -1);
@@ -927,15 +926,15 @@ public class CheckWars : MonoBehaviour {
 				// The chance of support grows with relations. For example, relations 0 give about
 				// 1.7%, and relations 3 give about 21.7%. Only other nearby countries with more than
 				// 20 power that are not attacking the defender are eligible.
-				float randNum = (relations[defender.ID, i] / 15f) + 0.017f;
-				if (UnityEngine.Random.Range(0f, 1f) < randNum){
+				float supportChance = (relations[defender.ID, i] / 15f) + 0.017f;
+				if (UnityEngine.Random.Range(0f, 1f) < supportChance){
 					defender.supportCountries.Add(theWorld[i]);
 					supporting[i, defender.ID] = true;
 				}
 			}
 		}
-		GameObject lineRend = new GameObject("Line");
-		AttackLine theLine = lineRend.AddComponent<AttackLine>();
+		GameObject lineObject = new GameObject("Line");
+		AttackLine theLine = lineObject.AddComponent<AttackLine>();
 		// The war lasts between 50 and 699 months, or at least 200 when the player starts it. The
 		// integer upper bound is exclusive.
 		if (playerWar == false){
