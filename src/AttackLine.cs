@@ -9,20 +9,20 @@ public class AttackLine : MonoBehaviour {
         GetComponent<Renderer>().sortingLayerName = "Nuke";
 	}
 
-	public void DrawLine(Country att, Country atk, int howLong) {
-		attacker = att;
-		attacked = atk;
+	public void DrawLine(Country attacking, Country defending, int howLong) {
+		attacker = attacking;
+		attacked = defending;
 		warLength = howLong;
 
 		LineRenderer line = gameObject.AddComponent<LineRenderer>();
-		line.GetComponent<LineRenderer>().material = new Material(Shader.Find("UI/Default"));
+		line.material = new Material(Shader.Find("UI/Default"));
 
 		// The colour follows the attacker, green only when the player attacks.
 		if (attacker.isPlayerCountry) {
-			line.GetComponent<LineRenderer>().SetColors(Color.green, Color.green);
+			line.SetColors(Color.green, Color.green);
 		}
 		else {
-			line.GetComponent<LineRenderer>().SetColors(Color.red, Color.red);
+			line.SetColors(Color.red, Color.red);
 		}
 
 		Vector3 pos = attacker.gameObject.transform.position;
