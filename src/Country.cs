@@ -113,10 +113,9 @@ public class Country : MonoBehaviour {
         attackedCountries = new List<Country>();
         supportCountries = new List<Country>();
 
-        CSVReader temp = new CSVReader();
         // Balancing table is indexed [column, ID+1]; row 0 holds headers, so ID 0 reads row 1. Its
         // decimals use a point whatever the system's culture.
-        csvGrid = temp.SplitCsvGrid(balancing.text);        
+        csvGrid = new CSVReader().SplitCsvGrid(balancing.text);
 
         name = csvGrid[0, ID+1];
         startPower = float.Parse(csvGrid[1, ID+1], CultureInfo.InvariantCulture);

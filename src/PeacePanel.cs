@@ -68,7 +68,7 @@ public class PeacePanel : MonoBehaviour {
 
         yield return new WaitForSeconds(1);
 
-        float fillTarget = 100 * ((float)currentXP / (float)xpNextLevel);
+        float fillTarget = 100 * ((float)currentXP / xpNextLevel);
         float fillStart = 100f * PlayerPrefs.GetInt("XP") / xpNextLevel;
         // Bar moves one percent every 0.02 seconds from old to new progress.
         for (int i = Mathf.RoundToInt(fillStart); i < Mathf.RoundToInt(fillTarget); i++)
