@@ -10,7 +10,7 @@ public class ZoomMap : MonoBehaviour {
 	private Vector3 oldPosi;
 
     public bool dontPan;
-    private bool enabl = true;
+    private bool panEnabled = true;
 
     // Use this for initialization
     void Start () {
@@ -22,7 +22,7 @@ public class ZoomMap : MonoBehaviour {
         dontPan = true;
     }
     public void changeActive(bool active) {
-        enabl = active;
+        panEnabled = active;
     }
 
     // Update is called once per frame
@@ -33,7 +33,7 @@ public class ZoomMap : MonoBehaviour {
 		// limit.
 		mainCam.transform.position = new Vector3(mainCam.transform.position.x, mainCam.transform.position.y, Mathf.Max(Mathf.Min(mainCam.transform.position.z+camZoom, -100), -500));
 		// Zoom still works while panning is disabled.
-		if(dontPan || !enabl){
+		if(dontPan || !panEnabled){
 			return;
 		}
 		// Mouse drag is used in the editor and web player; touch is used on every other platform.
