@@ -27,14 +27,14 @@ public class AddCountryRelations : MonoBehaviour {
 		// Sorting before instantiating makes the rows appear alphabetically.
 		cList.Sort(CompareCountries);
 		foreach (Country c in cList) {
-			var cp = GameObject.Instantiate(countryPrefab);
-			cp.transform.SetParent(gameObject.transform, false);
+			var row = GameObject.Instantiate(countryPrefab);
+			row.transform.SetParent(gameObject.transform, false);
 
-			cp.GetComponentsInChildren<Text>()[0].text = c.name;
+			row.GetComponentsInChildren<Text>()[0].text = c.name;
 			// Rows are stored by country ID, not list position, so IDs must be unique and run from
 			// 0 to count minus one.
-			relTexts[c.ID] = cp.GetComponentsInChildren<Text>()[1];
-			relBGs[c.ID] = cp.GetComponent<Image>();
+			relTexts[c.ID] = row.GetComponentsInChildren<Text>()[1];
+			relBGs[c.ID] = row.GetComponent<Image>();
 		}
 		inited = true;
 	}
@@ -43,7 +43,7 @@ public class AddCountryRelations : MonoBehaviour {
 		return string.Compare(a.name, b.name);
 	}
 
-	public void SetRelations(Country[] names, float[] relations) {
+	public void SetRelations(Country[] countries, float[] relations) {
 		// Initialize upon first call
 		if (!inited) {
 			Init();
@@ -53,10 +53,10 @@ public class AddCountryRelations : MonoBehaviour {
 		gameObject.GetComponent<RectTransform>().anchoredPosition =
 			new Vector2(0, -(gameObject.GetComponent<RectTransform>().sizeDelta.y) / 2f);
 
-		for (int i = 0; i < names.Length; i++) {
+		for (int i = 0; i < countries.Length; i++) {
 			foreach (Country c in cList) {
 				// Entries whose name matches no country are skipped.
-				if (c.name == names[i].name) {
+				if (c.name == countries[i].name) {
 					relTexts[c.ID].text = relations[i].ToString("F2");
 
 					// At -1 or below the row is red, at 3 or above it is green, and 2.99 stays
