@@ -179,10 +179,10 @@ public static class Scenes
 		wars.politicsDisplay = MakeText("InfluencePoints", wars.infPanel, "200");
 
 		wars.politicsPanel = Hidden("Politics", null);
-		wars.politicOptions = new Button[16];
-		wars.costTexts = new Text[16];
+		wars.politicOptions = new Button[politicCosts.Length];
+		wars.costTexts = new Text[politicCosts.Length];
 		wars.politicCosts = (int[])politicCosts.Clone();
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < politicCosts.Length; i++)
 		{
 			wars.politicOptions[i] = MakeButton("Option" + i, wars.politicsPanel, null);
 			PoliticParameters option = wars.politicOptions[i].gameObject.AddComponent<PoliticParameters>();
@@ -234,8 +234,8 @@ public static class Scenes
 			peace.panels[i] = Hidden("Peace" + i, wars.peaceImg);
 		}
 		string[] displays = { "Difficulty", "DifficultyXP", "Survivors", "SurvivorsXP", "Competitors", "CompetitorsXP", "Score" };
-		peace.displays = new Text[7];
-		for (int i = 0; i < 7; i++)
+		peace.displays = new Text[displays.Length];
+		for (int i = 0; i < displays.Length; i++)
 		{
 			peace.displays[i] = MakeText(displays[i], peace.panels[i / 2], "");
 		}
