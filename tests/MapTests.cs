@@ -64,7 +64,7 @@ public class MapTests
 	[Fact]
 	public void SelectMakesThePlayersCountryAndStartsTheSimulation()
 	{
-		CheckWars wars = Play.Choose("Caldera");
+		Play.Choose("Caldera");
 		Assert.True(Play.Land("Caldera").isPlayerCountry);
 		Assert.False(Play.Land("Dravonia").isPlayerCountry);
 		Assert.False(Play.Shown("CountryInfo"));
@@ -92,7 +92,7 @@ public class MapTests
 	[Fact]
 	public void PoliticsPanelShowsCostsAndDisablesWhatIsTooDearOrCoolingDown()
 	{
-		CheckWars wars = Play.Choose("Caldera");
+		Play.Choose("Caldera");
 		Host.Click("Politics menu");
 		Assert.True(Play.Shown("Politics"));
 		Assert.Equal("Cost: 150", Play.Text("Cost6"));
