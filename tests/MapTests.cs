@@ -151,7 +151,7 @@ public class MapTests
 	public void PoliticsAgainstACountryWaitForATargetAndHitIt()
 	{
 		CheckWars wars = Play.Choose("Caldera");
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < wars.politicCosts.Length; i++)
 		{
 			wars.politicCosts[i] = 1;
 		}
